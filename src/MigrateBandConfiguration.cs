@@ -11,7 +11,7 @@ namespace MigrateBandConfiguration
         {
             string AppName = args[0];
             string sDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string[] userDir = Regex.Split(sDir, Environment.UserName);
+            string[] userDir = Regex.Split(sDir, Regex.Escape(Environment.UserName), RegexOptions.IgnoreCase);
             string sDirDefault = userDir[0];
             string end = userDir[1];
 

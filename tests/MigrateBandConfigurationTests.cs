@@ -72,6 +72,8 @@ namespace MigrateBandConfiguration.Tests
         [Fact]
         public void BacksUpOtherProfilesPastABrokenOne()
         {
+            // The current profile's folder may differ in case from the user name.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Local(Environment.UserName.ToUpperInvariant()));
             File.WriteAllText(Express("alice") + "\\BandConfiguration.xml", Bands.Xml("20", false));
             File.WriteAllText(Express("broken") + "\\BandConfiguration.xml", "not xml");
             string bob = Local("bob") + "\\Calritra Express\\Old";
