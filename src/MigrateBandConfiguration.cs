@@ -54,7 +54,7 @@ namespace MigrateBandConfiguration
             if (File.Exists(userDir + "\\Old\\bandconfiguration.xml"))
             {
                 BandConfiguration oldBandConfig = new BandConfiguration(userDir + "\\Old");
-                for (int i = 0; i < (oldBandConfig.numberOfBands); i++)
+                for (int i = 0; i < oldBandConfig.numberOfBands; i++)
                 {
                     newBandConfig.SetWavelength(i, oldBandConfig.Wavelength(i));
                     newBandConfig.SetFrequency(i, oldBandConfig.Frequency(i));
