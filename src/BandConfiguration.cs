@@ -67,9 +67,9 @@ namespace MigrateBandConfiguration
             bandConfig_dt = bandConfig_ds.Tables[0];
         }
 
-        public BandConfiguration(string xmlpath)
+        public BandConfiguration(string folderPath)
         {
-            bandConfig_XMLPath = xmlpath + "\\bandconfiguration.xml";
+            bandConfig_XMLPath = folderPath + "\\bandconfiguration.xml";
             bandConfig_ds.ReadXml(bandConfig_XMLPath);
             bandConfig_dt = bandConfig_ds.Tables[0];
             numberOfBands = bandConfig_dt.Rows.Count;
