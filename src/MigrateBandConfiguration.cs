@@ -24,7 +24,7 @@ namespace MigrateBandConfiguration
                 {
                     if (dir.Name.Contains(AppName))
                     {
-                        GetBandConfiguration(userDirToUse);
+                        UpdateBandConfiguration(userDirToUse);
                     }
                     else
                     {
@@ -38,7 +38,7 @@ namespace MigrateBandConfiguration
                             {
                                 File.Copy(userDirToUse + "\\BandConfiguration.xml", userDirToUse + "\\Old\\BandConfiguration.xml", true);
                             }
-                            GetBandConfiguration(userDirToUse);
+                            UpdateBandConfiguration(userDirToUse);
                         }
                     }
                 }
@@ -47,7 +47,7 @@ namespace MigrateBandConfiguration
             }
         }
 
-        static void GetBandConfiguration(string userDir)
+        static void UpdateBandConfiguration(string userDir)
         {
             BandConfiguration newBandConfig = new BandConfiguration(userDir);
 
