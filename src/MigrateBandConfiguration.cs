@@ -11,9 +11,9 @@ namespace MigrateBandConfiguration
         {
             string AppName = args[0];
             string sDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string[] userDir = Regex.Split(sDir, Regex.Escape(Environment.UserName), RegexOptions.IgnoreCase);
-            string sDirDefault = userDir[0];
-            string end = userDir[1];
+            string[] userDirParts = Regex.Split(sDir, Regex.Escape(Environment.UserName), RegexOptions.IgnoreCase);
+            string sDirDefault = userDirParts[0];
+            string end = userDirParts[1];
 
             DirectoryInfo d = new DirectoryInfo(sDirDefault);
 
